@@ -69,7 +69,7 @@ public class VJoystick : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, 
 		Vector3 delta = Vector3.zero;
 
 		// カメラ込みの座標変換
-		int uguDeltaX = (int)(eventData.position.x*k - m_StartPosBackStick.x);
+		int uguDeltaX = (int)(eventData.position.x*k - backStickRect.anchoredPosition3D.x);
 
 		// 移動制限
 		uguDeltaX = Mathf.Clamp(uguDeltaX, -MovementRange, MovementRange);
@@ -78,7 +78,7 @@ public class VJoystick : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, 
 		delta.x = uguDeltaX;
 		
 		// カメラ込みの座標変換
-		int uguDeltaY = (int)(eventData.position.y*k - m_StartPosBackStick.y);
+		int uguDeltaY = (int)(eventData.position.y*k - backStickRect.anchoredPosition3D.y);
 
 		// 移動制限
 		uguDeltaY = Mathf.Clamp(uguDeltaY, -MovementRange, MovementRange);
@@ -102,10 +102,9 @@ public class VJoystick : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, 
 		if(!IsJoystickFixed)
 		{
 			// スティックの背景の位置をタッチした位置で更新する
+			// The drag offset is measured from here, so a floating stick centres under the finger;
+			// m_StartPosBackStick keeps the start position for Reset.
 			backStickRect.anchoredPosition3D = eventData.position * k;
-			// The drag offset is measured from this point, so a floating stick centres under the
-			// finger.
-			m_StartPosBackStick = backStickRect.anchoredPosition3D;
 		}
 		// フェードアウトするならば
 		if(IsFade) 
