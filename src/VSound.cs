@@ -20,6 +20,8 @@ public class VSound : MonoBehaviour {
 	const string TAP_CLIP_NAME = "Button";
 	
 	static int voices = 0;
+	// This object's share of voices, freed in OnDestroy when its coroutines die with it.
+	int ownVoices = 0;
 	AudioSource source;
 	
 	public static void Tap () 
@@ -115,6 +117,7 @@ public class VSound : MonoBehaviour {
 	{
 		clips.Remove(source.clip);
 		clipsName.Remove(source.clip.name);
+		voices -= ownVoices;
 	}
 	
 	public static void Play (string clipName) {
@@ -144,6 +147,7 @@ public class VSound : MonoBehaviour {
 			if(voices < 10) { // not too many sounds playing!
 				source.PlayOneShot(source.clip);
 				voices ++;
+				ownVoices ++;
 			}else{	
 				yield break; // there are enough sounds playing! kill this Coroutine
 			}
@@ -151,9 +155,11 @@ public class VSound : MonoBehaviour {
 		else { // sound is not playing
 			source.Play();
 			voices ++;
+			ownVoices ++;
 		}
 		// The count is freed after one clip length, whichever path started it.
 		yield return new WaitForSeconds(source.clip.length);
 		voices --;
+		ownVoices --;
 	}
 }

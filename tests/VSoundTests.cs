@@ -60,5 +60,12 @@ public class VSoundTests : SceneTest {
 		VSound.Tap();
 		VSound.Tap();
 		Assert.Equal(10, Source("Button").oneShots);
+		// A scene change while they play frees their voices.
+		for (int i = 0; i < 10; i++)
+			VSound.Tap();
+		Engine.Clear();
+		VSound.Tap();
+		VSound.Tap();
+		Assert.Equal(1, Source("Button").oneShots);
 	}
 }
