@@ -48,7 +48,7 @@ public class VJoystick : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, 
 	/// <summary>
 	/// Screen pixels to canvas units; e.g. a 1080 high canvas on a 540 pixel camera gives 2.
 	/// </summary>
-	private float k;
+	private float canvasScale;
 
 	private void UpdateVirtualAxes(Vector3 value)
 	{
@@ -69,7 +69,7 @@ public class VJoystick : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, 
 		Vector3 delta = Vector3.zero;
 
 		// カメラ込みの座標変換
-		int uguDeltaX = (int)(eventData.position.x*k - backStickRect.anchoredPosition3D.x);
+		int uguDeltaX = (int)(eventData.position.x*canvasScale - backStickRect.anchoredPosition3D.x);
 
 		// 移動制限
 		uguDeltaX = Mathf.Clamp(uguDeltaX, -MovementRange, MovementRange);
@@ -78,7 +78,7 @@ public class VJoystick : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, 
 		delta.x = uguDeltaX;
 		
 		// カメラ込みの座標変換
-		int uguDeltaY = (int)(eventData.position.y*k - backStickRect.anchoredPosition3D.y);
+		int uguDeltaY = (int)(eventData.position.y*canvasScale - backStickRect.anchoredPosition3D.y);
 
 		// 移動制限
 		uguDeltaY = Mathf.Clamp(uguDeltaY, -MovementRange, MovementRange);
@@ -104,7 +104,7 @@ public class VJoystick : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, 
 			// スティックの背景の位置をタッチした位置で更新する
 			// The drag offset is measured from here, so a floating stick centres under the finger;
 			// m_StartPosBackStick keeps the start position for Reset.
-			backStickRect.anchoredPosition3D = eventData.position * k;
+			backStickRect.anchoredPosition3D = eventData.position * canvasScale;
 		}
 		// フェードアウトするならば
 		if(IsFade) 
@@ -148,14 +148,14 @@ public class VJoystick : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, 
 		m_StartPosStick = Vector3.zero;
 		// Reset restores the background to this position.
 		m_StartPosBackStick = backStickRect.anchoredPosition3D;
-		if((camera == null))
+		if(camera == null)
 		{
-			k = 1;
+			canvasScale = 1;
 		}
 		else
 		{
 			// Computed here and again in CreateVirtualAxes because OnEnable runs before Start.
-			k = this.canvas.GetComponent<RectTransform>().rect.height / camera.pixelHeight;
+			canvasScale = this.canvas.GetComponent<RectTransform>().rect.height / camera.pixelHeight;
 		}
 	}
 
@@ -186,13 +186,13 @@ public class VJoystick : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, 
 		// 登録
 		CrossPlatformInputManager.RegisterVirtualAxis(m_VerticalVirtualAxis);
 
-		if((camera == null))
+		if(camera == null)
 		{
-			k = 1;
+			canvasScale = 1;
 		}
 		else
 		{
-			k = this.canvas.GetComponent<RectTransform>().rect.height / camera.pixelHeight;
+			canvasScale = this.canvas.GetComponent<RectTransform>().rect.height / camera.pixelHeight;
 		}
 	}
 
