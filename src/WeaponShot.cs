@@ -21,7 +21,7 @@ public class WeaponShot : MonoBehaviour {
 
 	[Header("State")]
 
-	public UniRx.BoolReactiveProperty isActive;
+	public BoolReactiveProperty isActive;
 	public GameObject headObj;
 	public GameObject bulletObj;
 	//Компонент снаряда
@@ -33,11 +33,11 @@ public class WeaponShot : MonoBehaviour {
 		main = MainController.Instance;
 
 		// Restarted on every enable, since disabling the object stops its coroutines.
-		StartCoroutine(crtKostil());
+		StartCoroutine(crtCheckBullet());
 	}
 
 	//Периодическая проверка: при отсутствии снаряда и наличии патронов создает новый
-	System.Collections.IEnumerator crtKostil()
+	IEnumerator crtCheckBullet()
 	{
 		while(true)
 		{
@@ -94,7 +94,7 @@ public class WeaponShot : MonoBehaviour {
 	public GameObject CreatBullet()
 	{
 		//Создаем префаб
-		GameObject tempPrefab = Instantiate(bulletObjPrefab) as GameObject;
+		GameObject tempPrefab = Instantiate(bulletObjPrefab);
 		//Вставляем префаб в предопределенный путь
 		tempPrefab.transform.parent = transPath;
 		//Сбрасываем трансформ префаба
