@@ -32,7 +32,7 @@ public class VSound : MonoBehaviour {
 	public static bool mute
 	{
 		// A missing key reads as 0, so the default is unmuted.
-		get { return PlayerPrefs.GetInt(PREFS_NAME_MUTE) == 1 ? true : false; }
+		get { return PlayerPrefs.GetInt(PREFS_NAME_MUTE) == 1; }
 		set
 		{
 			// Live sources change immediately; sources created later read the saved value in
@@ -90,12 +90,11 @@ public class VSound : MonoBehaviour {
 
 	private static VSound New(string clipName)
 	{
-		AudioClip newClip = Resources.Load<AudioClip>(RESOURCES_SOUND_PATH + "/" + clipName);
-		return New(newClip);
+		return New(Resources.Load<AudioClip>(RESOURCES_SOUND_PATH + "/" + clipName));
 	}
 	private static VSound New (AudioClip clip) {
 		// Reuses the existing source so Awake does not add the same clip key twice.
-		if(clips.ContainsKey(clip) == true) return clips[clip];
+		if(clips.ContainsKey(clip)) return clips[clip];
 		GameObject obj = new GameObject();
 		obj.AddComponent<AudioSource>().clip = clip;
 		obj.GetComponent<AudioSource>().playOnAwake = false;
@@ -107,7 +106,7 @@ public class VSound : MonoBehaviour {
 	
 	void Awake () {
 		source = GetComponent<AudioSource>();
-		clips.Add(source.clip, GetComponent<VSound>());
+		clips.Add(source.clip, this);
 		source.volume = volume;
 		source.mute = mute;
 		clipsName.Add(source.clip.name, this);
@@ -128,8 +127,7 @@ public class VSound : MonoBehaviour {
 		else
 		{
 			// A missing clip loads as null here, so New fails on clip.name.
-			VSound newVSound = New(clipName);
-			newVSound.play();
+			New(clipName).play();
 		}
 	}
 	public Coroutine play () {
